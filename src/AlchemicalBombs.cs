@@ -104,7 +104,7 @@ public class AlchemicalBombs : MonoBehaviour, IAbilityStats
 				{
 					// The first drop charges manaCostPerSecond, not manaCost, which is only
 					// required to be held.
-					activated = false;		
+					activated = true;		
 					delay = 1f;
 					StatManager.Instance.Mana -= this.manaCostPerSecond;
 					SpawnObject();

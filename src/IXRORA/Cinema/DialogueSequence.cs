@@ -9,6 +9,8 @@ namespace IXRORA.Cinema
 		public TextAsset csvFile;
 		
 		private DialogueEntry[] entries;
+		
+		private float prevTime = -1;
 	 
 	
 		// Use this for initialization
@@ -22,12 +24,20 @@ namespace IXRORA.Cinema
 		}
 		
 		/// <summary>
-		/// Returns early with no entries or outside play mode; otherwise does nothing with the time
-		/// yet.
+		/// Returns early with no entries or outside play mode; otherwise plays each entry's audio
+		/// when the time crosses its trigger time.
 		/// </summary>
 		private void SetTime(float time)
 		{
 			if (!Application.isPlaying || entries == null) return;
+			for (int i = 0; i < entries.Length; i++)
+			{
+				if (time >= entries[i].triggerTime && prevTime < entries[i].triggerTime)
+				{
+					AudioController.Play(entries[i].audioName);
+				}
+			}
+			prevTime = time;
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace IXRORA.Services
 		public ExampleAnalyticsService()
 		{
 			// Listens for the lifetime of the object; no listener removal is shown.
-			Events.instance.AddListener<AnalyticEvent>(OnAnalyticEvent);
+			IXRORA.Utilities.Events.instance.AddListener<AnalyticEvent>(OnAnalyticEvent);
 		}
 
 		private void OnAnalyticEvent(AnalyticEvent evt)

@@ -1,0 +1,6 @@
+using IXRORA.Utilities;
+
+public class AbilityActiveEvent : GameEvent
+{
+	public bool abilityActive;
+}

@@ -1,0 +1,5 @@
+using IXRORA.Utilities;
+
+public class CharacterActivatedEvent : GameEvent
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Healer : MonoBehaviour
+{
+	public float manaToHealRatio;
+}

@@ -1,0 +1,8 @@
+using IXRORA.Utilities;
+
+namespace IXRORA.Gui
+{
+	public class LoadScreenActivated : GameEvent
+	{
+	}
+}

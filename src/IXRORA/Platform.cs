@@ -1,0 +1,9 @@
+namespace IXRORA
+{
+	public enum Platform
+	{
+		Windows,
+		PS4,
+		Linux
+	}
+}

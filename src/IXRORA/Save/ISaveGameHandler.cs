@@ -1,0 +1,6 @@
+namespace IXRORA.Save
+{
+	public interface ISaveGameHandler
+	{
+	}
+}

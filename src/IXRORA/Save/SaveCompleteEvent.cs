@@ -1,0 +1,8 @@
+using IXRORA.Utilities;
+
+namespace IXRORA.Save
+{
+	public class SaveCompleteEvent : SingletonGameEvent<SaveCompleteEvent>
+	{
+	}
+}

@@ -1,0 +1,4 @@
+namespace IXRORA.Save
+{
+	public delegate void WriteFileCallback();
+}

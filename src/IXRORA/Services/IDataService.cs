@@ -1,0 +1,6 @@
+namespace IXRORA.Services
+{
+	public interface IDataService
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace IXRORA.Utilities
+{
+	/// <summary>
+	/// Base of every event raised through Events.
+	/// </summary>
+	public class GameEvent
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class UpgradeCharacter
+{
+	public string portraitName;
+	public UpgradeItem[] upgrades;
+}

@@ -1,0 +1,9 @@
+using System;
+
+[Serializable]
+public class UpgradeItem
+{
+	public string itemName;
+	public bool isPurchased;
+	public bool isTempPurchased;
+}

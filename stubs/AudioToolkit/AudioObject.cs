@@ -1,0 +1,25 @@
+// Stand-in for the audio toolkit's AudioObject: one item playing through an AudioSource.
+using UnityEngine;
+
+[RequireComponent(typeof(AudioSource))]
+public class AudioObject : MonoBehaviour
+{
+	public AudioItem item;
+
+	public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+
+	public float volume
+	{
+		get { return audio.volume; }
+		set { audio.volume = value; }
+	}
+
+	/// <summary>
+	/// Stops the sound and destroys the object playing it.
+	/// </summary>
+	public void Stop()
+	{
+		audio.Stop();
+		Destroy(gameObject);
+	}
+}
