@@ -72,7 +72,7 @@ namespace UnityEngine
 			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray())
 			{
-				if (!coroutines.Contains(co))
+				if (!coroutines.Contains(co) || co.frame == Time.frameCount)
 					continue;
 				if (co.owner.destroyed || !co.owner.gameObject.activeInHierarchy || !co.routine.MoveNext())
 					coroutines.Remove(co);

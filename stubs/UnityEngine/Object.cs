@@ -357,6 +357,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal int frame = Time.frameCount;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
