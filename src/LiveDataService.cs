@@ -227,6 +227,7 @@ public class LiveDataService : AbstractDataService
 
                 if (activeRow[1].Contains("-1")) //this is a comment line
                 {
+                    dataNeedsUpdate = false;
                 }
                 else if (data.ContainsKey(keyName))
                 {

@@ -63,6 +63,7 @@ namespace UnityEngine
 		public static void Step(float deltaTime = 1f / 60f)
 		{
 			Time.deltaTime = deltaTime * Time.timeScale;
+			Time.frameCount++;
 			foreach (MonoBehaviour b in Live())
 				if (!b.started)
 				{
@@ -93,7 +94,6 @@ namespace UnityEngine
 			Input.EndFrame();
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
-			Time.frameCount++;
 		}
 
 		/// <summary>
