@@ -38,6 +38,8 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
+		if (!isRunning)
+			return;
 		elapsed += Time.deltaTime;
 		currentPercentage = Mathf.Clamp01(elapsed / time);
 		if (elapsed >= time)

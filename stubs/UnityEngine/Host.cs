@@ -57,13 +57,14 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: Start, Update, coroutines and invokes that are due, LateUpdate, the cameras in
+		/// One frame: the destroys asked for since the last frame, Start, Update, coroutines and invokes that are due, LateUpdate, the cameras in
 		/// depth order, OnGUI, then the destroys; then time moves on.
 		/// </summary>
 		public static void Step(float deltaTime = 1f / 60f)
 		{
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.frameCount++;
+			FlushDestroys();
 			foreach (MonoBehaviour b in Live())
 				if (!b.started)
 				{
@@ -97,14 +98,16 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Destroys every root object not kept by DontDestroyOnLoad, then sends OnLevelWasLoaded to
-		/// the rest.
+		/// Destroys every root object not kept by DontDestroyOnLoad, builds the new level's objects,
+		/// then sends OnLevelWasLoaded to all of them.
 		/// </summary>
-		public static void LoadLevel(int level)
+		public static void LoadLevel(int level, Action buildLevel = null)
 		{
 			foreach (GameObject go in objects.ToArray())
 				if (go.transform.parent == null && !go.keep)
 					DestroyNow(go);
+			if (buildLevel != null)
+				buildLevel();
 			Application.loadedLevel = level;
 			Deliver(objects.Where(o => o.activeInHierarchy).ToArray(), "OnLevelWasLoaded", level, SendMessageOptions.DontRequireReceiver);
 		}
