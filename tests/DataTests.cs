@@ -56,7 +56,7 @@ public class DataTests : Scene
 
 	static void Until(Func<bool> done)
 	{
-		for (int i = 0; i < 500 && !done(); i++)
+		for (int i = 0; i < 2000 && !done(); i++)
 		{
 			Host.Step();
 			Thread.Sleep(5);

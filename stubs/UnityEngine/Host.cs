@@ -108,7 +108,6 @@ namespace UnityEngine
 					DestroyNow(go);
 			if (buildLevel != null)
 				buildLevel();
-			Application.loadedLevel = level;
 			Deliver(objects.Where(o => o.activeInHierarchy).ToArray(), "OnLevelWasLoaded", level, SendMessageOptions.DontRequireReceiver);
 		}
 

@@ -323,7 +323,6 @@ namespace UnityEngine
 	{
 		public static bool isPlaying = true;
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-		public static int loadedLevel;
 
 		public static void LoadLevel(int index)
 		{
