@@ -8,8 +8,7 @@ public class iTween : MonoBehaviour
 {
 	public bool isRunning;
 	public float currentPercentage;
-	public string type;
-
+	string type;
 	float x, y, time, elapsed;
 	Vector3 origin;
 

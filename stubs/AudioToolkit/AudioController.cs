@@ -22,7 +22,6 @@ public class AudioController : SingletonMonoBehaviour<AudioController>
 		}
 		var go = new GameObject("AudioObject " + audioID, typeof(AudioSource));
 		AudioObject audio = go.AddComponent<AudioObject>();
-		audio.item = item;
 		audio.audio.clip = item.subItems.Length > 0 ? item.subItems[0].Clip : null;
 		audio.volume = volume;
 		audio.audio.Play();

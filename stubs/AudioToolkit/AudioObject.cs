@@ -4,8 +4,6 @@ using UnityEngine;
 [RequireComponent(typeof(AudioSource))]
 public class AudioObject : MonoBehaviour
 {
-	public AudioItem item;
-
 	public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 	public float volume

@@ -45,7 +45,7 @@ namespace UnityEngine
 		public int renderQueue = 2000;
 		public Color color = Color.white;
 		public Texture mainTexture;
-		public readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 
 		public void SetTexture(string propertyName, Texture texture)
 		{
