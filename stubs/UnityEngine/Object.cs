@@ -47,11 +47,6 @@ namespace UnityEngine
 			return base.GetHashCode();
 		}
 
-		public override string ToString()
-		{
-			return name;
-		}
-
 		/// <summary>
 		/// Carried out at the end of the frame: OnDisable, then OnDestroy.
 		/// </summary>
@@ -382,7 +377,7 @@ namespace UnityEngine
 	/// </summary>
 	static class Serializer
 	{
-		internal static void FillDefaults(object o, int depth = 0)
+		internal static void FillDefaults(object o)
 		{
 			foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			{
@@ -394,7 +389,7 @@ namespace UnityEngine
 					f.SetValue(o, "");
 				else if (value == null && t.IsArray)
 					f.SetValue(o, Array.CreateInstance(t.GetElementType(), 0));
-				else if (IsSerializableClass(t) && depth < 8)
+				else if (IsSerializableClass(t))
 				{
 					if (value == null)
 					{
@@ -403,7 +398,7 @@ namespace UnityEngine
 						value = Activator.CreateInstance(t, true);
 						f.SetValue(o, value);
 					}
-					FillDefaults(value, depth + 1);
+					FillDefaults(value);
 				}
 			}
 		}
