@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using IXRORA;
 using IXRORA.Cinema;
 using UnityEngine;
@@ -98,7 +99,7 @@ public class CinemaTests : Scene
 		Sounds("line1", "line2");
 		var go = Make("Dialogue", typeof(DialogueSequence));
 		go.GetComponent<TimeController>().delayBeforeStart = 0;
-		go.GetComponent<DialogueSequence>().csvFile = new TextAsset(csv);
+		go.GetComponent<DialogueSequence>().csvFile = new TextAsset(csv + "1,1,,Silent\n");
 		go.SetActive(true);
 		Frames(3, 0.5f);
 		Assert.Equal(1, Played("line1"));
@@ -106,17 +107,30 @@ public class CinemaTests : Scene
 		Frames(3, 0.5f);
 		Assert.Equal(1, Played("line1"));
 		Assert.Equal(1, Played("line2"));
+		Frames(6, 0.5f);
+		Assert.DoesNotContain("Audio item not found", log.ToString());
 	}
 
 	[Fact]
 	public void ReadFromCSVPlacesEntriesBackToBack()
 	{
-		Sounds("line2");
-		DialogueEntry[] entries = DialogueEntry.ReadFromCSV(csv.Replace("line1", "missing"));
+		Sounds();
+		string wav = Path.Combine(AppContext.BaseDirectory, "Resources", "vo", "line2.wav");
+		Directory.CreateDirectory(Path.GetDirectoryName(wav));
+		using (var w = new BinaryWriter(File.Create(wav)))
+		{
+			w.Write("RIFF".ToCharArray()); w.Write(60); w.Write("WAVEfmt ".ToCharArray()); w.Write(16);
+			w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+			w.Write("data".ToCharArray()); w.Write(24000);
+		}
+		DialogueEntry[] entries;
+		try { entries = DialogueEntry.ReadFromCSV(csv.Replace("line1", "missing")); }
+		finally { File.Delete(wav); }
 		Assert.Equal(2, entries.Length);
 		Assert.Equal("Say \"hi\", friend", entries[0].text);
 		Assert.Equal(new[] { 0f, 2f }, new[] { entries[0].triggerTime, entries[1].triggerTime });
-		Assert.Equal(2f, entries[1].duration);
+		Assert.Equal(1.5f, entries[1].duration);
+		Assert.Equal(1.5f, AudioController.GetAudioItem("line2").subItems[0].Clip.length);
 		Assert.Contains("Could not load dialogue audio: missing", log.ToString());
 
 		Assert.Null(DialogueEntry.ReadFromCSV("a,b\n1,2\n"));
@@ -212,7 +226,16 @@ public class CinemaTests : Scene
 		var other = new GameObject("Other", typeof(DialogueCharacter));
 		var button = new GameObject("A", typeof(DialogueAButton));
 		button.transform.parent = other.transform;
-		button.SendMessage("OnMouseUp");
+		button.AddComponent<BoxCollider>();
+		var cam = new GameObject("Camera", typeof(Camera));
+		cam.tag = "MainCamera";
+		cam.transform.position = new Vector3(0, 0, -10);
+		Input.mousePosition = new Vector3(512, 384, 0);
+		Input.SetMouseButton(0, true);
+		Host.Step();
+		Assert.True(other.activeSelf);
+		Input.SetMouseButton(0, false);
+		Host.Step();
 		Assert.False(other.activeSelf);
 	}
 

@@ -93,6 +93,13 @@ public class LifetimeTests : Scene
 		Assert.Equal(-1f, go.animation["open"].speed);
 		Assert.Equal(2f, go.animation["open"].time);
 		Assert.Same(clip, go.animation.GetClip("open"));
+
+		var first = (GameObject)Object.Instantiate(go, Vector3.zero, Quaternion.identity);
+		first.animation["open"].time = 1f;
+		var second = (GameObject)Object.Instantiate(go, Vector3.zero, Quaternion.identity);
+		second.GetComponent<GenericPlayAnimation>().enabled = true;
+		Assert.Equal(2f, second.animation["open"].time);
+		Assert.Equal(1f, first.animation["open"].time);
 	}
 
 	[Fact]

@@ -154,20 +154,28 @@ public class ScreenTests : Scene
 		target.SetActive(false);
 		var click = Add<OnClickEnable>();
 		click.target = target;
-		click.SendMessage("OnMouseUp");
+		click.gameObject.AddComponent<BoxCollider>();
+		click.gameObject.AddComponent<Renderer>();
+		click.gameObject.AddComponent<OnHover_ChangeColour>();
+		MainCamera(new Vector3(0, 0, -10));
+		Input.mousePosition = new Vector3(512, 384, 0);
+		Host.Step();
+		Assert.Equal(Color.yellow, click.renderer.material.color);
+		Input.SetMouseButton(0, true);
+		Host.Step();
+		Assert.Equal(Color.green, click.renderer.material.color);
+		Input.mousePosition = new Vector3(900, 384, 0);
+		Host.Step();
+		Assert.Equal(Color.white, click.renderer.material.color);
+		Assert.False(target.activeSelf);
+		Input.SetMouseButton(0, false);
+		Host.Step();
 		Assert.True(target.activeSelf);
+
 		target.SetActive(false);
 		click.defaultChoice = true;
 		Press("Power");
 		Assert.True(target.activeSelf);
-
-		var hover = new GameObject("Button", typeof(Renderer), typeof(OnHover_ChangeColour));
-		hover.SendMessage("OnMouseEnter");
-		Assert.Equal(Color.yellow, hover.renderer.material.color);
-		hover.SendMessage("OnMouseDown");
-		Assert.Equal(Color.green, hover.renderer.material.color);
-		hover.SendMessage("OnMouseExit");
-		Assert.Equal(Color.white, hover.renderer.material.color);
 	}
 
 	static CacheLayers Cached(Platform platform)

@@ -23,6 +23,7 @@ namespace UnityEngine
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly Dictionary<string, MethodInfo[]> methodCache = new Dictionary<string, MethodInfo[]>();
+		static GameObject hovered, pressed;
 
 		/// <summary>
 		/// Every object in the scene, children included.
@@ -45,6 +46,7 @@ namespace UnityEngine
 			pendingDestroy.Clear();
 			coroutines.Clear();
 			invokes.Clear();
+			hovered = pressed = null;
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 1024;
@@ -57,7 +59,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// One frame: the destroys asked for since the last frame, Start, Update, coroutines and invokes that are due, LateUpdate, the cameras in
+		/// One frame: the destroys asked for since the last frame, Start, the mouse messages, Update, coroutines and invokes that are due, LateUpdate, the cameras in
 		/// depth order, OnGUI, then the destroys; then time moves on.
 		/// </summary>
 		public static void Step(float deltaTime = 1f / 60f)
@@ -71,6 +73,7 @@ namespace UnityEngine
 					b.started = true;
 					Call(b, "Start");
 				}
+			Mouse();
 			Each("Update");
 			foreach (Coroutine co in coroutines.ToArray())
 			{
@@ -109,6 +112,36 @@ namespace UnityEngine
 			if (buildLevel != null)
 				buildLevel();
 			Deliver(objects.Where(o => o.activeInHierarchy).ToArray(), "OnLevelWasLoaded", level, SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>
+		/// As the engine does: OnMouseEnter / OnMouseExit when the collider under mousePosition
+		/// changes, OnMouseDown on a press over it, OnMouseUp on the release to the one pressed.
+		/// </summary>
+		static void Mouse()
+		{
+			Camera cam = Camera.main;
+			RaycastHit hit;
+			GameObject over = cam != null && Physics.Raycast(cam.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, cam.cullingMask)
+				? hit.transform.gameObject : null;
+			if (over != hovered)
+			{
+				Send(hovered, "OnMouseExit");
+				Send(hovered = over, "OnMouseEnter");
+			}
+			if (Input.GetMouseButtonDown(0) && over != null)
+				Send(pressed = over, "OnMouseDown");
+			if (Input.GetMouseButtonUp(0) && pressed != null)
+			{
+				Send(pressed, "OnMouseUp");
+				pressed = null;
+			}
+		}
+
+		static void Send(GameObject target, string method)
+		{
+			if (target != null)
+				Deliver(new[] { target }, method, null, SendMessageOptions.DontRequireReceiver);
 		}
 
 		internal static void Render(Camera cam)

@@ -96,8 +96,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A ScriptableObject is read from Resources/&lt;path&gt;.json beside the program; anything else
-	/// is not found.
+	/// A ScriptableObject is read from Resources/&lt;path&gt;.json beside the program, an AudioClip
+	/// from Resources/&lt;path&gt;.wav; anything else is not found.
 	/// </summary>
 	public static class Resources
 	{
@@ -106,8 +106,33 @@ namespace UnityEngine
 			return Load(path, typeof(T)) as T;
 		}
 
+		/// <summary>
+		/// An AudioClip named by the path, its length from the WAV file's header, or null.
+		/// </summary>
 		public static Object Load(string path)
 		{
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".wav");
+			if (!File.Exists(file))
+				return null;
+			using (var r = new BinaryReader(File.OpenRead(file)))
+			{
+				r.BaseStream.Position = 12;
+				int byteRate = 0;
+				while (r.BaseStream.Position + 8 <= r.BaseStream.Length)
+				{
+					string id = new string(r.ReadChars(4));
+					int size = r.ReadInt32();
+					long next = r.BaseStream.Position + size + (size & 1);
+					if (id == "fmt ")
+					{
+						r.ReadBytes(8);
+						byteRate = r.ReadInt32();
+					}
+					else if (id == "data")
+						return new AudioClip { name = Path.GetFileName(path), length = (float)size / byteRate };
+					r.BaseStream.Position = next;
+				}
+			}
 			return null;
 		}
 

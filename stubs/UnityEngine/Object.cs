@@ -117,6 +117,9 @@ namespace UnityEngine
 					f.SetValue(to, value);
 				}
 			}
+			if (from is Animation)
+				foreach (var s in ((Animation)from).states)
+					((Animation)to).states[s.Key] = new AnimationState { clip = s.Value.clip };
 		}
 	}
 

@@ -251,7 +251,7 @@ namespace UnityEngine
 
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		[NonSerialized] internal readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public string playing;
 
 		public AnimationClip GetClip(string name)

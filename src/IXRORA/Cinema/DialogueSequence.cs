@@ -32,7 +32,7 @@ namespace IXRORA.Cinema
 			if (!Application.isPlaying || entries == null) return;
 			for (int i = 0; i < entries.Length; i++)
 			{
-				if (time >= entries[i].triggerTime && prevTime < entries[i].triggerTime)
+				if (time >= entries[i].triggerTime && prevTime < entries[i].triggerTime && !string.IsNullOrEmpty(entries[i].audioName))
 				{
 					AudioController.Play(entries[i].audioName);
 				}
