@@ -227,9 +227,7 @@ public class CinemaTests : Scene
 		var button = new GameObject("A", typeof(DialogueAButton));
 		button.transform.parent = other.transform;
 		button.AddComponent<BoxCollider>();
-		var cam = new GameObject("Camera", typeof(Camera));
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0, 0, -10);
+		MainCamera(new Vector3(0, 0, -10));
 		Input.mousePosition = new Vector3(512, 384, 0);
 		Input.SetMouseButton(0, true);
 		Host.Step();

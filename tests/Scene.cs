@@ -47,6 +47,14 @@ public abstract class Scene : IDisposable
 			Host.Step(dt);
 	}
 
+	protected static Camera MainCamera(Vector3 at)
+	{
+		var cam = new GameObject("Camera", typeof(Camera)).camera;
+		cam.tag = "MainCamera";
+		cam.transform.position = at;
+		return cam;
+	}
+
 	/// <summary>
 	/// An AudioController holding one item for each name.
 	/// </summary>

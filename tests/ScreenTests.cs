@@ -19,14 +19,6 @@ public class Recorder : MonoBehaviour
 
 public class ScreenTests : Scene
 {
-	static Camera MainCamera(Vector3 at)
-	{
-		var cam = new GameObject("Camera", typeof(Camera)).camera;
-		cam.tag = "MainCamera";
-		cam.transform.position = at;
-		return cam;
-	}
-
 	[Fact]
 	public void LoadScreenShowsAndHidesOnEventsAndSurvivesALevelLoad()
 	{
