@@ -96,6 +96,9 @@ public class ApplyPostEffectAA : MonoBehaviour
 
     static void RemoveAAFromMainCamera()
     {
+        if(Camera.main == null)
+            return;
+
         Destroy(Camera.main.gameObject.GetComponent<AntialiasingAsPostEffect>());
     }
 

@@ -72,6 +72,7 @@ public class CacheLayers : MonoBehaviour
     void OnDestroy()
     {
         Events.instance.RemoveListener<RefreshCameraCacheEvent>(OnRefreshCache);
+        Destroy(renderBuffer);
     }
 
     /// <summary>

@@ -28,4 +28,10 @@ public class CaptureDepthToTexture : MonoBehaviour
     {
         Graphics.Blit(_dummyTex, depthAsColour, depthToColourMat);
     }
+
+    void OnDestroy()
+    {
+        Destroy(depthAsColour);
+        Destroy(_dummyTex);
+    }
 }

@@ -28,7 +28,11 @@ public class DialogueBubble : MonoBehaviour {
 	private Vector3 bottomLineScale;
 	private Vector3 leftLineScale;
 	private Vector3 rightLineScale;
+	private Vector3 topLinePosition, bottomLinePosition, leftLinePosition, rightLinePosition;
+	private Vector3 UL_cornerPosition, UR_cornerPosition, BL_cornerPosition, BR_cornerPosition;
 	private Vector3 arrowPosition;
+	private Vector3 arrowScale;
+	private Quaternion arrowRotation;
 	private GameObject _aligner;
 	
 	public float arrowEdgeGap = 0.5f;
@@ -54,6 +58,17 @@ public class DialogueBubble : MonoBehaviour {
 		bottomLineScale = bottomLine.transform.lossyScale;
 		leftLineScale = leftLine.transform.lossyScale;
 		rightLineScale = rightLine.transform.lossyScale;
+		topLinePosition = topLine.transform.localPosition;
+		bottomLinePosition = bottomLine.transform.localPosition;
+		leftLinePosition = leftLine.transform.localPosition;
+		rightLinePosition = rightLine.transform.localPosition;
+		UL_cornerPosition = UL_corner.transform.localPosition;
+		UR_cornerPosition = UR_corner.transform.localPosition;
+		BL_cornerPosition = BL_corner.transform.localPosition;
+		BR_cornerPosition = BR_corner.transform.localPosition;
+		arrowPosition = arrow.transform.localPosition;
+		arrowScale = arrow.transform.localScale;
+		arrowRotation = arrow.transform.localRotation;
 		
 		// Draw order from back to front: background, lines, corners, then the arrow. The button
 		// children under the bottom-right corner sit 5 above it.
@@ -139,9 +154,8 @@ public class DialogueBubble : MonoBehaviour {
 	}
 	
     /// <summary>
-    /// The offsets add to the parts' current local positions, so each call moves them further from
-    /// where the last call left them. Width is used in units ten times the height's, and the side
-    /// lines are scaled by height/10.
+    /// The offsets add to the parts' local positions saved in Awake, so each call places them anew.
+    /// Width is used in units ten times the height's, and the side lines are scaled by height/10.
     /// </summary>
     public void setSize(float width, float height, arrowSide aSide, Transform parTrans)
     {
@@ -160,7 +174,7 @@ public class DialogueBubble : MonoBehaviour {
 		cornerHeight = scale.z;
 		topLine.transform.localScale = scale;
 		
-		var pos = topLine.transform.localPosition;
+		var pos = topLinePosition;
 		pos.y += height/2f;
 		topLine.transform.localPosition = pos;
 		
@@ -168,7 +182,7 @@ public class DialogueBubble : MonoBehaviour {
 		scale.x *= width;
 		bottomLine.transform.localScale = scale;
 		
-		pos = bottomLine.transform.localPosition;
+		pos = bottomLinePosition;
 		pos.y -= height/2f;
 		bottomLine.transform.localPosition = pos;
 		
@@ -177,7 +191,7 @@ public class DialogueBubble : MonoBehaviour {
 		scale.x *= height/10f;
 		leftLine.transform.localScale = scale;
 		
-		pos = leftLine.transform.localPosition;
+		pos = leftLinePosition;
 		pos.x -= width/2f*10f;
 		leftLine.transform.localPosition = pos;
 		
@@ -185,33 +199,34 @@ public class DialogueBubble : MonoBehaviour {
 		scale.x *= height/10f;
 		rightLine.transform.localScale = scale;
 		
-		pos = rightLine.transform.localPosition;
+		pos = rightLinePosition;
 		pos.x += width/2f*10f;
 		rightLine.transform.localPosition = pos;
 		
-		pos = UL_corner.transform.localPosition;
+		pos = UL_cornerPosition;
 		pos.x -= width/2f*10f;
 		pos.y += height/2f;
 		UL_corner.transform.localPosition = pos;
 		
-		pos = UR_corner.transform.localPosition;
+		pos = UR_cornerPosition;
 		pos.x += width/2f*10f;
 		pos.y += height/2f;
 		UR_corner.transform.localPosition = pos;
 		
-		pos = BL_corner.transform.localPosition;
+		pos = BL_cornerPosition;
 		pos.x -= width/2f*10f;
 		pos.y -= height/2f;
 		BL_corner.transform.localPosition = pos;
 		
-		pos = BR_corner.transform.localPosition;
+		pos = BR_cornerPosition;
 		pos.x += width/2f*10f;
 		pos.y -= height/2f;
 		BR_corner.transform.localPosition = pos;
 		
-		pos = arrow.transform.localPosition;
-		var rot = arrow.transform.localRotation;
-		var scal = arrow.transform.localScale;
+		pos = arrowPosition;
+		var rot = arrowRotation;
+		var scal = arrowScale;
+		arrow.renderer.enabled = true;
 		
 		switch(aSide)
 		{
@@ -234,8 +249,7 @@ public class DialogueBubble : MonoBehaviour {
 		case arrowSide.rightTop:
 			pos.x += (width/2f+cornerHeight/2f)*10f;
 			pos.y += height/2f-arrowEdgeGap;
-			// Right-side arrows mirror the left-side sprite by flipping its x scale, and the flip
-			// builds up over repeated calls.
+			// Right-side arrows mirror the left-side sprite by flipping its x scale.
 			scal.x *= -1f;
 			break;
 		case arrowSide.rightMiddle:
@@ -274,8 +288,6 @@ public class DialogueBubble : MonoBehaviour {
 			pos.y -= height/2f-arrowEdgeGap;
 			break;
 		case arrowSide.invisible:
-			// Once hidden, the arrow stays hidden on later calls because nothing here enables it
-			// again.
 			arrow.renderer.enabled = false;
 			break;
 		}

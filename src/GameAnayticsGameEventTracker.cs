@@ -289,7 +289,7 @@ public class GameAnayticsGameEventTracker : MonoBehaviour {
 				);
 
 				NewEvent(
-					"PLAYFIELD:" + statPair.Key + ":STARTED:" + PlayfieldName,
+					"PLAYFIELD:" + statPair.Key + ":" + PlayfieldName + ":STARTED",
 					statPair.Value.AbsoluteValue, false
 				);
 			}

@@ -19,6 +19,7 @@ public class GenericPlayAnimation : MonoBehaviour
 			animation[clipToPlay.name].time = animation[clipToPlay.name].length;
 		}
 		else {
+			animation[clipToPlay.name].speed = 1.0f;
 			animation[clipToPlay.name].time = 0.0f;				
 		}
 

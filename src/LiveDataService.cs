@@ -156,12 +156,12 @@ public class LiveDataService : AbstractDataService
     private Dictionary<string, Hashtable> ConvertStringToData(string str)
     {
         Dictionary<string, Hashtable> dictionary = new Dictionary<string, Hashtable>(StringComparer.InvariantCultureIgnoreCase);
-        string[] strArray = str.Split(new[] { "!@!", "@#@" }, StringSplitOptions.RemoveEmptyEntries);
+        string[] strArray = str.Split(new[] { "!@!", "@#@" }, StringSplitOptions.None);
 
         if (strArray.Length < 2)
             return dictionary;
 
-        for (int i = 0; i < strArray.Length; i += 2)
+        for (int i = 0; i + 1 < strArray.Length; i += 2)
         {
             dictionary[strArray[i].ToLowerInvariant()] = ConvertStringToHashtable(strArray[i + 1]);
         }
@@ -225,7 +225,7 @@ public class LiveDataService : AbstractDataService
             {
                 dataNeedsUpdate = true;
 
-                if (activeRow[1].Contains("-1")) //this is a comment line
+                if (activeRow.Length > 1 && activeRow[1].Contains("-1")) //this is a comment line
                 {
                     dataNeedsUpdate = false;
                 }
@@ -235,7 +235,7 @@ public class LiveDataService : AbstractDataService
                     Hashtable localHashTable = data[keyName];
 
                     //check to see if the version hasn't been updated (or doesn't exist) - skip over any urls that don't need to update
-                    if (localHashTable.ContainsKey("Version") && Int32.TryParse(activeRow[1], out newVersion) && Int32.TryParse((string)localHashTable["version"], out oldVersion) && newVersion <= oldVersion)
+                    if (localHashTable.ContainsKey("Version") && activeRow.Length > 1 && Int32.TryParse(activeRow[1], out newVersion) && Int32.TryParse((string)localHashTable["version"], out oldVersion) && newVersion <= oldVersion)
                         dataNeedsUpdate = false;
                 }
             }
@@ -253,7 +253,7 @@ public class LiveDataService : AbstractDataService
                 keyData.Clear();
             
             string errorStr = string.Empty;
-            for (int z = 1; z < activeRow.Length; z++)
+            for (int z = 1; z < activeRow.Length && z < titles.Length; z++)
             {
                 if (keyData.ContainsKey(titles[z].ToLowerInvariant()))
                 {                    
@@ -316,7 +316,7 @@ public class LiveDataService : AbstractDataService
 
     void CheckForAllDownloadsFinished()
     {
-        if (_downloadsInProgress != 0)
+        if (_downloadsInProgress != 0 || _urlsToDownload.Count > 0)
             return;
 
         SendUpdateEvent();

@@ -104,7 +104,7 @@ public class MouseAndTouchInput : MonoBehaviour {
         // perform 2D collider test
         pos = rayCamera.ScreenToWorldPoint (pos);
         // A zero direction makes this a point test at the world position, not a sweep.
-        _hitInfo2D = Physics2D.Raycast (pos, Vector2.zero, RAYLENGTH);
+        _hitInfo2D = Physics2D.Raycast (pos, Vector2.zero, RAYLENGTH, (int)layerMask);
         if (_hitInfo2D.transform != null) {
             // if the first raycast found something, pick the one closest to the camera
             if (_obj != null) {

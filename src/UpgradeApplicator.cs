@@ -108,9 +108,9 @@ public class UpgradeApplicator : MonoBehaviour
         // If the upgrade has already been applied then skip
         string uid = upgrade.upgradeIndex.ToString() + "_" + upgrade.type.ToString();
         bool applied;
-        // The duplicate guard is for enabling only; a revert is not checked, so reverting twice
-        // subtracts the bonus twice.
-        if (enable && isApplied.TryGetValue(uid, out applied) && applied == true)
+        // Skipped when already in the asked state; one never applied counts as reverted.
+        isApplied.TryGetValue(uid, out applied);
+        if (applied == enable)
         {
             if (DebugUtils.showDebug) Debug.Log("-- not applying this upgrade as it has already been applied.");
             return;

@@ -46,7 +46,7 @@ public class alternateMusicStarter : MonoBehaviour
 		// Reaches fadeInVolume at fadeInTime, capped at 1; a fadeInVolume of 2 hits 1 at half the
 		// time.
 		float playingMusicVolume = Mathf.Min(fadeInVolume * (Time.time - startTime) / fadeInTime, 1.0f);
-		playingAudio.volume = playingMusicVolume;
+		if(playingAudio) playingAudio.volume = playingMusicVolume;
 
 		if(Time.time - startTime >= fadeInTime)
 		{

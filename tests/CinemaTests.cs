@@ -31,6 +31,12 @@ public class CinemaTests : Scene
 		Assert.Equal(0.5f, child.renderer.material.color.a);
 		Frames(1, 0.5f);
 		Assert.False(child.renderer.enabled);
+
+		var controller = root.GetComponent<TimeController>();
+		controller.enabled = false;
+		controller.enabled = true;
+		Frames(3, 0.5f);
+		Assert.Equal(1f, controller.time);
 	}
 
 	[Fact]
@@ -83,6 +89,8 @@ public class CinemaTests : Scene
 		trigger.SetTime(0.9f);
 		trigger.SetTime(1f);
 		Assert.Equal(2, Played("voice"));
+		Trigger(0f).SetTime(0f);
+		Assert.Equal(3, Played("voice"));
 
 		Application.isPlaying = false;
 		trigger.SetTime(0.8f);
@@ -186,6 +194,14 @@ public class CinemaTests : Scene
 		Assert.Equal(new Vector3(-11, 0, 0), bubble.arrow.transform.localPosition);
 		Assert.Same(holder.transform, bubble.transform.parent);
 		Assert.Equal(new Vector3(2, -1, 0), bubble.background.transform.parent.localPosition);
+
+		bubble.setSize(2, 1, DialogueBubble.arrowSide.invisible, holder.transform);
+		bubble.setSize(2, 1, DialogueBubble.arrowSide.rightMiddle, holder.transform);
+		bubble.setSize(2, 1, DialogueBubble.arrowSide.rightMiddle, holder.transform);
+		Assert.Equal(new Vector3(0, 0.5f, 0), bubble.topLine.transform.localPosition);
+		Assert.Equal(new Vector3(11, 0, 0), bubble.arrow.transform.localPosition);
+		Assert.Equal(-1f, bubble.arrow.transform.localScale.x);
+		Assert.True(bubble.arrow.renderer.enabled);
 
 		bubble.SetButtonVisible(true);
 		Assert.True(otherBR.transform.GetChild(0).gameObject.activeSelf);

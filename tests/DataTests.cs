@@ -79,7 +79,7 @@ public class DataTests : Scene
 		int raised = 0, direct = 0;
 		Events.EventDelegate<LiveDataUpdatedEvent> onUpdated = e => raised++;
 		Events.instance.AddListener(onUpdated);
-		LiveDataService service = Service(MainTable(server, 1), "key\tname\tcost\nBomb\tFire Bomb\t150\n");
+		LiveDataService service = Service(MainTable(server, 1), "key\tname\tcost\nBomb\tFire Bomb\t150\nShield\n");
 		service.eventDataUpdated += s => direct++;
 		Assert.Equal("120", service.GetValue("BOMB", "Cost"));
 		Assert.Equal("Fire Bomb", service.GetValue("bomb", "name"));
@@ -90,14 +90,15 @@ public class DataTests : Scene
 		Assert.Equal("5", service.GetValue("Sword", "value"));
 		Assert.True(service.ContainsKey("SWORD", "Value"));
 		Assert.False(service.ContainsKey("sword", "cost"));
-		Assert.Equal(3, raised);
-		Assert.Equal(3, direct);
+		Assert.Equal(2, raised);
+		Assert.Equal(2, direct);
 
 		UnityEngine.Object.Destroy(service.gameObject);
 		Host.Step();
 		LiveDataService next = Service(null);
 		Assert.Equal("5", next.GetValue("sword", "value"));
 		Assert.Contains("key: bomb values: ", next.DataDump());
+		Assert.True(next.ContainsKey("shield"));
 	}
 
 	[Fact]
@@ -137,11 +138,15 @@ public class DataTests : Scene
 		saves.SavePending();
 		Events.instance.RemoveListener(onSaved);
 		Assert.Equal(2, completed);
+		var more = new SaveFileManager(new DiskFileProxy(folder));
+		more.Save(2, "player?tag=level");
+		more.SavePending();
 
 		var loaded = new SaveFileManager(new DiskFileProxy(folder));
 		Assert.True(loaded.Exists("player"));
 		Assert.False(loaded.IsFileLoaded("player"));
 		Assert.Equal(5, loaded.LoadInt("player?tag=gold"));
+		Assert.Equal(2, loaded.LoadInt("player?tag=level"));
 		Assert.Equal("Ann", loaded.LoadString("player?tag=name"));
 		Assert.Equal(new[] { 1, 2 }, loaded.LoadIntArray("player?tag=items"));
 		Assert.True(loaded.LoadBool("options?tag=music"));
@@ -201,7 +206,7 @@ public class DataTests : Scene
 		StatManager.Instance.MasterGold = 120;
 		Events.instance.Raise(new LevelStartedEvent());
 		Assert.Equal(120f, Sent("PLAYFIELD:1A Main Square First (0-2-0):STARTED:GOLD"));
-		Assert.Equal(120f, Sent("PLAYFIELD:GOLD:STARTED:1A Main Square First (0-2-0)"));
+		Assert.Equal(120f, Sent("PLAYFIELD:GOLD:1A Main Square First (0-2-0):STARTED"));
 		Assert.DoesNotContain(GA_Queue.sent, e => e.Key.Contains("SCORE"));
 
 		StatManager.Instance.MasterGold = 170;

@@ -100,6 +100,9 @@ public class LifetimeTests : Scene
 		second.GetComponent<GenericPlayAnimation>().enabled = true;
 		Assert.Equal(2f, second.animation["open"].time);
 		Assert.Equal(1f, first.animation["open"].time);
+		second.GetComponent<GenericPlayAnimation>().playInReverse = false;
+		second.GetComponent<GenericPlayAnimation>().enabled = true;
+		Assert.Equal(1f, second.animation["open"].speed);
 	}
 
 	[Fact]

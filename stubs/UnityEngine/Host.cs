@@ -193,8 +193,10 @@ namespace UnityEngine
 						continue;
 					if (o is GameObject)
 						DestroyNow((GameObject)o);
-					else
+					else if (o is Component)
 						DestroyComponent((Component)o);
+					else
+						o.destroyed = true;
 				}
 			}
 		}

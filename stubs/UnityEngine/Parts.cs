@@ -231,7 +231,7 @@ namespace UnityEngine
 		/// <summary>
 		/// There are no 2D colliders: the hit is always empty.
 		/// </summary>
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
+		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			return new RaycastHit2D();
 		}

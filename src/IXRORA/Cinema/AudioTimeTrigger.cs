@@ -17,7 +17,7 @@ namespace IXRORA.Cinema
 		/// Starting below any non-negative trigger time lets a trigger at 0 fire on the first
 		/// SetTime call.
 		/// </summary>
-		private float prevTime = -1;
+		private float prevTime = -Mathf.Epsilon;
 		/// <summary>
 		/// Largest forward step that still fires the clip; jumps of 0.5s or more, such as
 		/// scrubbing, skip it.

@@ -10,6 +10,8 @@ namespace IXRORA.Cinema
 		public float delayBeforeStart = 3;
 		public float maxTime = 20;
 		
+		private bool started;
+		
 		/// <summary>
 		/// Pushes inspector edits of time to every reactor for editor scrubbing.
 		/// </summary>
@@ -21,6 +23,8 @@ namespace IXRORA.Cinema
 		void OnEnable()
 		{
 			time = 0;
+			// Play is stopped in OnDisable, so an enable after Start begins it again.
+			if (started) StartCoroutine (Play());
 		}
 		
 		void Start()
@@ -28,6 +32,7 @@ namespace IXRORA.Cinema
 			if (Application.isPlaying)
 			{
 				StartCoroutine (Play());
+				started = true;
 			}
 		}
 		

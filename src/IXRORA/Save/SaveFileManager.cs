@@ -172,8 +172,7 @@ namespace IXRORA.Save
 		{
 			string filename, tagname;
 			ParseTag( identifier, out filename, out tagname );
-			// Saving never reads storage first, so saving into a file not yet loaded starts an
-			// empty one that replaces the stored file on the next SavePending.
+			// A file not yet loaded is read from storage first, so its other entries are kept.
 			SaveDataFile file = FindOrCreateFile(filename);
 			file.AddEntry( tagname, param );
 		}
@@ -239,8 +238,8 @@ namespace IXRORA.Save
 
 		private SaveDataFile FindOrCreateFile( string file )
 		{
-			SaveDataFile saveFile=null;
-			if (map.TryGetValue( file, out saveFile)) {
+			SaveDataFile saveFile=FindOrLoadFile( file );
+			if (saveFile!=null) {
 				return saveFile;
 			}
 			SaveDataFile newSaveFile=new SaveDataFile();
